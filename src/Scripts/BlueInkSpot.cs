@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class BlueInkSpot : MonoBehaviour
+{
+
+    void OnEnable()
+    {
+        DrawingScript.Calculate += new DrawingScript.CalcDelegate(Recalculate);
+
+    }
+    void OnDisable()
+    {
+        DrawingScript.Calculate -= new DrawingScript.CalcDelegate(Recalculate);
+
+    }
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag == "Dot" && other.transform.root.GetComponent<Rigidbody2D>() != null)
+        {
+            if (other.transform.root.GetComponentInChildren<BlueLine>() == null)
+            {
+                other.transform.root.gameObject.AddComponent<BlueLine>();
+
+            }
+            Destroy(other.transform.root.GetComponent<Rigidbody2D>());
+
+        }
+    }
+    void Recalculate()
+    {
+        Collider2D other = Physics2D.OverlapCircle(new Vector2(transform.position.x, transform.position.y), 0.1f);
+        if (other != null && other.tag == "Dot" && other.transform.root.GetComponent<Rigidbody2D>() != null)
+        {
+            if (other.transform.root.GetComponentInChildren<BlueLine>() == null)
+            {
+                other.transform.root.gameObject.AddComponent<BlueLine>();
+
+            }
+            Destroy(other.transform.root.GetComponent<Rigidbody2D>());
+        }
+
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class BlueLine : MonoBehaviour
+{
+
+    void OnEnable()
+    {
+        DrawingScript.Calculate += new DrawingScript.CalcDelegate(Recalculate);
+        Recalculate();
+
+    }
+    void OnDisable()
+    {
+        DrawingScript.Calculate -= new DrawingScript.CalcDelegate(Recalculate);
+
+    }
+
+    void Recalculate()
+    {
+        Transform[] children = transform.root.GetComponentsInChildren<Transform>();
+
+        foreach (Transform child in children)
+        {
+            if (child.tag == "Dot")
+            {
+                child.GetComponent<SpriteRenderer>().color = new Color32(32, 36, 132, 255);
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+
+public class BombSpawn : MonoBehaviour
+{
+    public GameObject prefab;
+    public float timePeriod;
+    float timer;
+    bool bombPresent = false;
+    void FixedUpdate()
+    {
+        timer += Time.deltaTime;
+        if (timer > timePeriod)
+        {
+            bool notPresent = false;
+            Collider2D[] cols = Physics2D.OverlapCircleAll(new Vector2(transform.position.x, transform.position.y), 2);
+            if (cols != null)
+            {
+                foreach (Collider2D col in cols)
+                {
+                    if (col.tag == "Bomb")
+                    {
+                        notPresent = true;
+                    }
+                }
+            }
+
+            if (!notPresent)
+            {
+
+                Instantiate(prefab, transform.position, Quaternion.identity);
+            }
+            timer = 0;
+        }
+
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Sparks : MonoBehaviour {
+    void Start () {
+        Destroy (gameObject, .25f);
+    }
+}
