@@ -22,6 +22,8 @@ public static class Game
         go.transform.localPosition = new Vector3(x, y);
         foreach (var type in components)
             go.AddComponent(type);
+        if (go.GetComponent<AudioSource>() is AudioSource source)
+            source.clip = Clip(name);
         return go;
     }
 
@@ -37,7 +39,7 @@ public static class Game
         for (int i = 1; i <= 5; i++)
             Host.Resource("OST/" + i, Clip("OST/" + i));
         Container = Host.Prefab("Line", typeof(Rigidbody2D), typeof(AudioSource), typeof(LineScript));
-        Container.GetComponent<AudioSource>().clip = Clip("line");
+        Container.GetComponent<AudioSource>().clip = Clip("Line");
         Dot = Host.Prefab("Dot", typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Dot));
         Dot.tag = "Dot";
         Dot.layer = LayerMask.NameToLayer("Dot");
