@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float time => (float)clock;
-        public static float realtimeSinceStartup => (float)real;
         public static int frameCount { get; internal set; }
     }
 

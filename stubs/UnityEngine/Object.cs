@@ -117,8 +117,6 @@ namespace UnityEngine
                 AddComponent(type);
         }
 
-        public GameObject gameObject => this;
-
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         void Attach(Component c)

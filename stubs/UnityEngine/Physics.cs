@@ -88,8 +88,6 @@ namespace UnityEngine
 
         public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) => ignored.Contains((collider1, collider2)) || ignored.Contains((collider2, collider1));
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored.Contains((layer1, layer2)) || ignored.Contains((layer2, layer1));
-
         public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircleAll(point, radius).FirstOrDefault();
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Colliders.Where(c => c.Overlaps(point, radius)).ToArray();
