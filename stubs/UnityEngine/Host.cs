@@ -60,7 +60,7 @@ namespace UnityEngine
                 if (Time.timeScale > 0f)
                 {
                     Each("FixedUpdate", b => b.started);
-                    foreach (var body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+                    foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
                         body.Move(Time.deltaTime);
                 }
                 Each("Update", b => b.started);

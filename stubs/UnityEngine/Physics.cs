@@ -79,8 +79,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(object, object)> ignored = new HashSet<(object, object)>();
 
-        static IEnumerable<Collider2D> Colliders => Enumerable.Reverse(Host.objects).Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled);
+        static IEnumerable<Collider2D> Colliders => Object.FindObjectsOfType<Collider2D>().Reverse().Where(c => c.enabled);
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => ignored.Add((collider1, collider2));
 
@@ -147,7 +146,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             float best = float.MaxValue;
-            foreach (var box in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()))
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
                 float near = 0f, far = float.MaxValue;
                 for (int a = 0; a < 3 && near <= far; a++)
