@@ -54,7 +54,7 @@ public static class Game
             Make("MusicPlayer", null, 0f, 0f, typeof(AudioSource), typeof(MusicPlayer));
             Make("Menu", null, 0f, 0f, typeof(AudioSource), typeof(UI));
         }
-        else if (scene.name == "TutorialKeyBoard")
+        else if (scene.name.StartsWith("Tutorial"))
             Make("GotIt", null, 0f, 0f, typeof(AudioSource), typeof(UI));
         else if (int.TryParse(scene.name, out _))
             Level();

@@ -75,6 +75,12 @@ public class DrawingTests : Play
     [Fact]
     public void NoDrawingWithoutInkOutsideDrawModeOrWhileAButtonIsHeld()
     {
+        Host.MouseButton(0, true);
+        Host.Frame();
+        Press(KeyCode.LeftShift);
+        Drag(new Vector2(2f, 4f), new Vector2(4f, 4f));
+        Assert.Empty(Lines);
+        Press(KeyCode.LeftShift);
         Drag(new Vector2(2f, 4f), new Vector2(4f, 4f));
         Press(KeyCode.LeftShift);
         drawing.UIButtonPressed();
@@ -209,6 +215,9 @@ public class DrawingTests : Play
         Seconds(1f);
         dot.SendMessage("OnTriggerStay2D", Player.GetComponent<Collider2D>());
         Assert.Equal(90f, Player.GetComponent<PlayerHealth>().health);
+        Press(KeyCode.LeftShift);
+        Press(KeyCode.LeftShift);
+        Assert.Single(dot.GetComponentsInChildren<Damage>());
     }
 
     [Fact]

@@ -18,6 +18,9 @@ public class MenuTests : Play
     [Fact]
     public void PlayGoesThroughTheTutorialThenToTheLevelAfterTheLastOne()
     {
+        Load("TutorialTouch");
+        After(Get<UI>("GotIt").Play, "1");
+        Load("StartScene");
         Menu.Play();
         Assert.True(Get<AudioSource>("Menu").isPlaying);
         Seconds(0.6f);

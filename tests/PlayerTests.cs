@@ -72,8 +72,12 @@ public class PlayerTests : Play
         Host.Axis("Horizontal", 0f);
         Host.Frame();
         Assert.Equal(0f, Player.GetComponent<Rigidbody2D>().velocity.x);
-        Player.GetComponent<Rigidbody2D>().velocity = new Vector2(5f, 0f);
+        Player.GetComponent<PlayerControl>().Move(1f);
+        Seconds(0.5f);
+        Assert.Equal(10f, Player.GetComponent<Rigidbody2D>().velocity.x);
         Player.GetComponent<PlayerControl>().ButtonUp();
+        Assert.Equal(0f, Player.GetComponent<Rigidbody2D>().velocity.x);
+        Host.Frame();
         Assert.Equal(0f, Player.GetComponent<Rigidbody2D>().velocity.x);
     }
 

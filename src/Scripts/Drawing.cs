@@ -87,7 +87,7 @@ public class DrawingScript : MonoBehaviour
                         position = hit.point;
                     }
                 }
-                else
+                else if (cont != null)
                 {
                     RaycastHit hit;
 

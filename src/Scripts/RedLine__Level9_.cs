@@ -14,7 +14,7 @@ public class RedLine : MonoBehaviour {
         Transform[] pes = transform.root.GetComponentsInChildren<Transform> ();
 
         foreach (Transform pe in pes) {
-            if (pe.GetComponent<CircleCollider2D> () != null) {
+            if (pe.GetComponent<CircleCollider2D> () != null && pe.GetComponent<Damage> () == null) {
                 CircleCollider2D cc = pe.gameObject.AddComponent<CircleCollider2D> ();
                 cc.isTrigger = true;
 

@@ -89,7 +89,7 @@ public class UI : MonoBehaviour {
     public void Play () {
         Screen.fullScreen = true;
 
-        if (!GameManager.control.level[1] && SceneManager.GetActiveScene () != SceneManager.GetSceneByName ("TutorialKeyBoard")) {
+        if (!GameManager.control.level[1] && SceneManager.GetActiveScene () != SceneManager.GetSceneByName ("TutorialKeyBoard") && SceneManager.GetActiveScene () != SceneManager.GetSceneByName ("TutorialTouch")) {
             HowTo ();
             Time.timeScale = 1;
         } else {

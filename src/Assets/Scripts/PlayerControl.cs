@@ -20,6 +20,7 @@ public class PlayerControl : MonoBehaviour
     private bool backFoot;
     private bool center;
     private float h;
+    private float buttonH;
     private float idleTimer;
     private AudioSource audioSource;
     public AudioClip jumpClip;
@@ -72,7 +73,7 @@ public class PlayerControl : MonoBehaviour
         anim.SetBool("FrontFoot", frontFoot);
         anim.SetFloat("Speed", Mathf.Abs(h));
 
-        h = Input.GetAxisRaw("Horizontal");
+        h = buttonH != 0f ? buttonH : Input.GetAxisRaw("Horizontal");
 
         if (h == 0 && grounded)
         {
@@ -116,12 +117,12 @@ public class PlayerControl : MonoBehaviour
 
     public void Move(float s)
     {
-        h = s;
+        h = buttonH = s;
     }
 
     public void ButtonUp()
     {
-        h = 0f;
+        h = buttonH = 0f;
         if(grounded)
             GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 0f);
     }
