@@ -5,12 +5,12 @@ public class BlueInkSpot : MonoBehaviour
 
     void OnEnable()
     {
-        DrawingScript.Calculate += new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate += Recalculate;
 
     }
     void OnDisable()
     {
-        DrawingScript.Calculate -= new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate -= Recalculate;
 
     }
     void OnTriggerEnter2D(Collider2D other)

@@ -5,13 +5,13 @@ public class BlueLine : MonoBehaviour
 
     void OnEnable()
     {
-        DrawingScript.Calculate += new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate += Recalculate;
         Recalculate();
 
     }
     void OnDisable()
     {
-        DrawingScript.Calculate -= new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate -= Recalculate;
 
     }
 

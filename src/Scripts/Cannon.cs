@@ -28,7 +28,7 @@ public class Cannon : MonoBehaviour {
         {
             Quaternion ang = Quaternion.Euler(new Vector3(0, 0, transform.localScale.x * (90+cannonTr.rotation.eulerAngles.z)));
 
-            GameObject clone = Instantiate(pin, spawnPoint.position, ang) as GameObject;
+            GameObject clone = Instantiate(pin, spawnPoint.position, ang);
             GetComponent<AudioSource>().Play();
             clone.GetComponent<Rigidbody2D>().AddForce(-clone.transform.up*100);
             fireTimer = 0;

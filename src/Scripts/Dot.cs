@@ -4,11 +4,11 @@ public class Dot : MonoBehaviour
 {
     void OnEnable()
     {
-        DrawingScript.Calculate += new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate += Recalculate;
     }
     void OnDisable()
     {
-        DrawingScript.Calculate -= new DrawingScript.CalcDelegate(Recalculate);
+        DrawingScript.Calculate -= Recalculate;
     }
     void OnCollisionEnter2D(Collision2D collision)
     {

@@ -78,10 +78,10 @@ public class DrawingScript : MonoBehaviour
                         }
                         if (cont == null)
                         {
-                            cont = Instantiate(container, hit.point, Quaternion.identity) as GameObject;
+                            cont = Instantiate(container, hit.point, Quaternion.identity);
                             cont.transform.SetParent(null);
                         }
-                        GameObject clone = Instantiate(dot, hit.point, Quaternion.identity) as GameObject;
+                        GameObject clone = Instantiate(dot, hit.point, Quaternion.identity);
                         ink -= 0.035f;
                         clone.transform.parent = cont.transform;
                         position = hit.point;
@@ -129,7 +129,7 @@ public class DrawingScript : MonoBehaviour
                             }
 
                             Vector3 pos = position + 0.15f * Vector3.Normalize(hit.point - position);
-                            GameObject clone = Instantiate(dot, pos, Quaternion.identity) as GameObject;
+                            GameObject clone = Instantiate(dot, pos, Quaternion.identity);
                             ink -= 0.035f;
                             clone.transform.parent = cont.transform;
                             position = pos;
@@ -151,9 +151,9 @@ public class DrawingScript : MonoBehaviour
                         Collider2D[] cols = Physics2D.OverlapCircleAll(new Vector2(hit.point.x, hit.point.y), 0.17f);
                         if (cont == null)
                         {
-                            cont = Instantiate(container, hit.point, Quaternion.identity) as GameObject;
+                            cont = Instantiate(container, hit.point, Quaternion.identity);
                             cont.transform.SetParent(null);
-                            GameObject clone = Instantiate(dot, hit.point, Quaternion.identity) as GameObject;
+                            GameObject clone = Instantiate(dot, hit.point, Quaternion.identity);
                             ink -= 0.035f;
                             
                             clone.transform.parent = cont.transform;
@@ -197,7 +197,7 @@ public class DrawingScript : MonoBehaviour
                                 }
 
                                 Vector3 pos = position + 0.15f * Vector3.Normalize(hit.point - position);
-                                GameObject clone = Instantiate(dot, pos, Quaternion.identity) as GameObject;
+                                GameObject clone = Instantiate(dot, pos, Quaternion.identity);
                                 ink -= 0.035f;
                                 clone.transform.parent = cont.transform;
                                 position = pos;

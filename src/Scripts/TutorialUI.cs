@@ -9,7 +9,7 @@ public class TutorialUI : MonoBehaviour {
     public void GotIt () {
         GameObject.FindGameObjectWithTag ("GameUI").GetComponent<Canvas> ().enabled = true;
 
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 

@@ -21,7 +21,7 @@ public class UI : MonoBehaviour {
     public void Restart () {
         Time.timeScale = 1;
 
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 
@@ -49,7 +49,7 @@ public class UI : MonoBehaviour {
     public void MainMenu () {
         Time.timeScale = 1;
 
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
         Screen.fullScreen = true;
@@ -58,7 +58,7 @@ public class UI : MonoBehaviour {
     }
 
     public void LoadLevel (int level) {
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 
@@ -67,7 +67,7 @@ public class UI : MonoBehaviour {
     }
 
     public void LoadLevel (string level) {
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 
@@ -129,7 +129,7 @@ public class UI : MonoBehaviour {
     }
 
     public void HowTo () {
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 
@@ -159,7 +159,7 @@ public class UI : MonoBehaviour {
 
 
     IEnumerator LoadLevel (string level, float _delay) {
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 
@@ -168,7 +168,7 @@ public class UI : MonoBehaviour {
     }
 
     IEnumerator LoadLevelByIndex (int level, float _delay) {
-        if ((GetComponent<AudioSource> () != null)) {
+        if (GetComponent<AudioSource> () != null) {
             GetComponent<AudioSource> ().Play ();
         }
 

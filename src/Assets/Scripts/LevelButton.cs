@@ -12,7 +12,7 @@ public class LevelButton : MonoBehaviour {
         if (GameManager.control.level[number])
         {
             transform.FindChild("Image").GetComponent<Image>().color = Color.white;
-            transform.FindChild("Image").GetComponent<Image>().sprite = (done);
+            transform.FindChild("Image").GetComponent<Image>().sprite = done;
         }
 
         if (GameManager.control.level[number -1] && !GameManager.control.level[number]) 
@@ -23,7 +23,7 @@ public class LevelButton : MonoBehaviour {
         if (!GameManager.control.level[number -1])
         {
             GetComponent<Button>().interactable = false;
-            transform.FindChild("Image").GetComponent<Image>().sprite = (closed);
+            transform.FindChild("Image").GetComponent<Image>().sprite = closed;
         }
     }
 
