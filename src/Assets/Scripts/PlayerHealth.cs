@@ -27,8 +27,8 @@ public class PlayerHealth : MonoBehaviour {
 
     void Update()
     {
-        if (health >= 100f)
-            health = 100f;
+        if (health >= maxhealth)
+            health = maxhealth;
 
         healthBar.fillAmount = health / maxhealth;
     }
