@@ -12,7 +12,7 @@ public class BombSpawn : MonoBehaviour
         timer += Time.deltaTime;
         if (timer > timePeriod)
         {
-            bool notPresent = false;
+            bool bombFound = false;
             Collider2D[] cols = Physics2D.OverlapCircleAll(new Vector2(transform.position.x, transform.position.y), 2);
             if (cols != null)
             {
@@ -20,12 +20,12 @@ public class BombSpawn : MonoBehaviour
                 {
                     if (col.tag == "Bomb")
                     {
-                        notPresent = true;
+                        bombFound = true;
                     }
                 }
             }
 
-            if (!notPresent)
+            if (!bombFound)
             {
 
                 Instantiate(prefab, transform.position, Quaternion.identity);

@@ -218,7 +218,7 @@ public class DrawingScript : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(1))
             {
-                bool hit1 = false;
+                bool hitDot = false;
                 RaycastHit hit;
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit))
@@ -231,16 +231,16 @@ public class DrawingScript : MonoBehaviour
                         {
                             if (col.tag.Equals("Dot"))
                             {
-                                hit1 = true;
-                                Transform[] chils = col.transform.root.GetComponentsInChildren<Transform>();
+                                hitDot = true;
+                                Transform[] children = col.transform.root.GetComponentsInChildren<Transform>();
 
-                                Vector3 temp = Vector3.zero;
+                                Vector3 dotPos = Vector3.zero;
 
-                                foreach (Transform t in chils)
+                                foreach (Transform t in children)
                                 {
-                                    if (t.tag == "Dot" && Vector3.SqrMagnitude(temp - t.transform.position) > 0.5f)
+                                    if (t.tag == "Dot" && Vector3.SqrMagnitude(dotPos - t.transform.position) > 0.5f)
                                     {
-                                        temp = t.transform.position;
+                                        dotPos = t.transform.position;
                                         Instantiate(Resources.Load("Sparks"), t.transform.position, Quaternion.identity);
                                     }
                                 }
@@ -250,7 +250,7 @@ public class DrawingScript : MonoBehaviour
                         }
                     }
                 }
-                if (hit1)
+                if (hitDot)
                 {
                     erasers--;
                 }
@@ -259,7 +259,7 @@ public class DrawingScript : MonoBehaviour
             {
                 if (Input.GetTouch(0).tapCount == 2)
                 {
-                    bool hit1 = false;
+                    bool hitDot = false;
                     RaycastHit hit;
                     Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                     if (Physics.Raycast(ray, out hit))
@@ -271,17 +271,17 @@ public class DrawingScript : MonoBehaviour
                             {
                                 if (col.tag.Equals("Dot"))
                                 {
-                                    hit1 = true;
+                                    hitDot = true;
 
-                                    Transform[] chils = col.transform.root.GetComponentsInChildren<Transform>();
+                                    Transform[] children = col.transform.root.GetComponentsInChildren<Transform>();
 
-                                    Vector3 temp = Vector3.zero;
+                                    Vector3 dotPos = Vector3.zero;
 
-                                    foreach (Transform t in chils)
+                                    foreach (Transform t in children)
                                     {
-                                        if (t.tag == "Dot" && Vector3.SqrMagnitude(temp - t.transform.position) > 0.5f)
+                                        if (t.tag == "Dot" && Vector3.SqrMagnitude(dotPos - t.transform.position) > 0.5f)
                                         {
-                                            temp = t.transform.position;
+                                            dotPos = t.transform.position;
                                             Instantiate(Resources.Load("Sparks"), t.transform.position, Quaternion.identity);
                                         }
                                     }
@@ -292,7 +292,7 @@ public class DrawingScript : MonoBehaviour
                             }
                         }
                     }
-                    if (hit1)
+                    if (hitDot)
                     {
                         erasers--;
                     }

@@ -11,16 +11,16 @@ public class RedLine : MonoBehaviour {
     }
 
     private void Recalculate () {
-        Transform[] pes = transform.root.GetComponentsInChildren<Transform> ();
+        Transform[] children = transform.root.GetComponentsInChildren<Transform> ();
 
-        foreach (Transform pe in pes) {
-            if (pe.GetComponent<CircleCollider2D> () != null && pe.GetComponent<Damage> () == null) {
-                CircleCollider2D cc = pe.gameObject.AddComponent<CircleCollider2D> ();
+        foreach (Transform child in children) {
+            if (child.GetComponent<CircleCollider2D> () != null && child.GetComponent<Damage> () == null) {
+                CircleCollider2D cc = child.gameObject.AddComponent<CircleCollider2D> ();
                 cc.isTrigger = true;
 
-                pe.gameObject.AddComponent<Damage> ();
+                child.gameObject.AddComponent<Damage> ();
 
-                pe.GetComponent<SpriteRenderer> ().color = new Color32 (137, 17, 5, 255);
+                child.GetComponent<SpriteRenderer> ().color = new Color32 (137, 17, 5, 255);
             }
         }
     }
