@@ -6,7 +6,6 @@ public class BombSpawn : MonoBehaviour
     public GameObject prefab;
     public float timePeriod;
     float timer;
-    bool bombPresent = false;
     void FixedUpdate()
     {
         timer += Time.deltaTime;

@@ -4,7 +4,6 @@ public class Pin : MonoBehaviour {
 
     private float timer;
     private bool hit;
-    private Vector3 pos;
 
 
     void FixedUpdate()

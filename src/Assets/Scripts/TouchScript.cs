@@ -18,12 +18,11 @@ public class TouchScript : MonoBehaviour {
     Image hand;
     Color inv;
     Color vis;
-    Color vis2;
 
     void Start () {
         hand = GameObject.Find ("Hand").GetComponent<Image> ();
         inv = new Color32 (1, 1, 1, 0);
-        vis2 = new Color32 (255, 255, 255, 255);
+        vis = new Color32 (255, 255, 255, 255);
         hand.color = inv;
 
         myWidth = (MyRect.rect.width + 5) / 2;
@@ -32,7 +31,7 @@ public class TouchScript : MonoBehaviour {
 
     public void OnClickDown () {
         mouseDown = true;
-        hand.color = vis2;
+        hand.color = vis;
     }
 
     public void OnCLickUp () {
