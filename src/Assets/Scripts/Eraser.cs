@@ -40,14 +40,14 @@ public class Eraser : MonoBehaviour {
     {
         if (other.tag == "Dot")
         {
-            Transform[] lines = other.transform.root.GetComponentsInChildren<Transform>();
+            Transform[] children = other.transform.root.GetComponentsInChildren<Transform>();
             Vector3 dotPos = Vector3.zero;
-            foreach (Transform line in lines)
+            foreach (Transform child in children)
             {
-                if(line.tag == "Dot" && Vector3.SqrMagnitude(dotPos - line.transform.position) > .5f)
+                if(child.tag == "Dot" && Vector3.SqrMagnitude(dotPos - child.transform.position) > .5f)
                 {
-                    dotPos = line.transform.position;
-                    Instantiate(Resources.Load("Sparks"), line.transform.position, Quaternion.identity);
+                    dotPos = child.transform.position;
+                    Instantiate(Resources.Load("Sparks"), child.transform.position, Quaternion.identity);
                 }
             }
             Destroy(other.transform.root.gameObject);

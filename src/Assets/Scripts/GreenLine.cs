@@ -15,12 +15,12 @@ public class GreenLine : MonoBehaviour
 
     void Recalculate()
     {
-        Transform[] lines = transform.root.GetComponentsInChildren<Transform>();
-        foreach (Transform line in lines)
+        Transform[] children = transform.root.GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-            if (line.tag == "Dot")
+            if (child.tag == "Dot")
             {
-                line.GetComponent<SpriteRenderer>().color = new Color32(3, 113, 10, 255);
+                child.GetComponent<SpriteRenderer>().color = new Color32(3, 113, 10, 255);
             }
         }
 

@@ -16,11 +16,11 @@ public class LineScript : MonoBehaviour
 
     private void CalculateMass()
     {
-        Transform[] lines = GetComponentsInChildren<Transform>();
+        Transform[] children = GetComponentsInChildren<Transform>();
         int i = 0;
-        foreach (Transform line in lines)
+        foreach (Transform child in children)
         {
-            if (line.tag == "Dot")
+            if (child.tag == "Dot")
             {
                 i += 1;
             }
